@@ -887,6 +887,7 @@ public class IllgottengainsHeists : Script
                 else if (Osiris1.IsDead == true)
                 {
                     UI.Notify("~r~Mission failed~w~. Car was destroyed");
+                    endloc.Remove();
                     h1carBlip.Remove();
                     lester.Delete();
 
