@@ -53,9 +53,12 @@ namespace GTA.Native
         public static void Call(Hash hash, params object[] arguments)
         {
             GameHost.Print("native " + hash + "(" + string.Join(", ", arguments) + ")");
-            foreach (Blip blip in World.Blips.Where(b => hash == Hash.SET_BLIP_SPRITE && b.Handle == (int)arguments[0]))
+            if (hash == Hash.SET_BLIP_SPRITE)
             {
-                blip.Sprite = (int)arguments[1];
+                foreach (Blip blip in World.Blips.Where(b => b.Handle == (int)arguments[0]))
+                {
+                    blip.Sprite = (int)arguments[1];
+                }
             }
         }
     }

@@ -67,6 +67,16 @@ public class HeistTests
         Type("key " + choice);
     }
 
+    void SmartUntilTruckDrives()
+    {
+        Briefing("I");
+        Until("Get into the ~b~Skylift");
+        Type(Door);
+        Until("fades in");
+        Type("goto " + Handles("Skylift").Last(), "enter");
+        Until("task: drive");
+    }
+
     void LoudUntilCarTaken()
     {
         Briefing("J");
@@ -116,12 +126,7 @@ public class HeistTests
     [Fact]
     public void SmartRouteDeliversTheCarForMissionPassed()
     {
-        Briefing("I");
-        Until("Get into the ~b~Skylift");
-        Type(Door);
-        Until("fades in");
-        Type("goto " + Handles("Skylift").Last(), "enter");
-        Until("task: drive");
+        SmartUntilTruckDrives();
         Type("goto " + Handles("Osiris").Last());
         Until("take the Skylift back");
         Type("goto 1266.403 -1892.314 38.496");
@@ -157,12 +162,7 @@ public class HeistTests
         Until("SET_BLIP_SPRITE");
         Assert.Single(World.Blips);
 
-        Briefing("I");
-        Until("Get into the ~b~Skylift");
-        Type(Door);
-        Until("fades in");
-        Type("goto " + Handles("Skylift").Last(), "enter");
-        Until("task: drive");
+        SmartUntilTruckDrives();
         Type("die");
         Until("Mission failed~w~. You died");
         Until("SET_BLIP_SPRITE");
