@@ -134,8 +134,7 @@ namespace StandIn
                             Print("the player can't move now");
                             return true;
                         }
-                        Blip marker = words.Length == 2 ? World.Blips.FirstOrDefault(b => b.Handle == int.Parse(words[1])) : null;
-                        Vector3 to = words.Length == 4 ? new Vector3(Number(words[1]), Number(words[2]), Number(words[3])) : marker != null ? marker.Position : Find(words[1]).Position;
+                        Vector3 to = words.Length == 4 ? new Vector3(Number(words[1]), Number(words[2]), Number(words[3])) : Locate(words[1]);
                         if (player.Vehicle == null)
                         {
                             player.Position = to;
@@ -195,6 +194,13 @@ namespace StandIn
             int h = int.Parse(handle);
             Blip blip = World.Blips.FirstOrDefault(b => b.Handle == h && b.Entity != null);
             return blip != null ? blip.Entity : World.Entities.First(e => e.Handle == h);
+        }
+
+        // Where blip H or entity H is.
+        static Vector3 Locate(string handle)
+        {
+            Blip blip = World.Blips.FirstOrDefault(b => b.Handle == int.Parse(handle));
+            return blip != null ? blip.Position : Find(handle).Position;
         }
 
         static float Number(string text)

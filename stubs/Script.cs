@@ -58,11 +58,11 @@ namespace GTA
         {
             running = this;
             resumed.WaitOne();
+            RaiseKeys();
             try
             {
                 while (true)
                 {
-                    RaiseKeys();
                     if (Tick != null)
                     {
                         Tick(this, EventArgs.Empty);
