@@ -12,7 +12,7 @@ public class IllgottengainsHeists : Script
     bool Heist1Completed = false;
     bool Heist2Completed = false;
     bool Heist3Completed = false;
-    GTA.Ped player = Game.Player.Character;
+    GTA.Ped player { get { return Game.Player.Character; } }
     Model lestercrest = "ig_lestercrest";
     Model flat = "Flatbed";
     Model h1car = "Osiris";
@@ -116,7 +116,6 @@ public class IllgottengainsHeists : Script
 
             UI.Notify("Search the area");
 
-            // Uses the player field captured at construction, not Game.Player.Character.
             while (player.Position.DistanceTo(enemy.Position) > 3f)
             {
                 Script.Wait(0);
@@ -376,9 +375,8 @@ public class IllgottengainsHeists : Script
                 Blip endloc = World.CreateBlip(missionsEndLocationSkylift);
                 endloc.ShowRoute = true;
                 endloc.Color = BlipColor.Green;
-                // Ends on arrival within 8 m or on death. The following check also requires the
-                // player to be in the Skylift.
-                while (player.Position.DistanceTo(missionsEndLocationSkylift) > 8f && player.IsDead == false)
+                // Ends on arrival within 8 m in the Skylift or on death.
+                while ((player.Position.DistanceTo(missionsEndLocationSkylift) > 8f || !player.IsInVehicle(Sklft1)) && player.IsDead == false)
                 {
                     Script.Wait(0);
                 } if (player.Position.DistanceTo(missionsEndLocationSkylift) < 9f && player.IsInVehicle(Sklft1))
@@ -517,9 +515,9 @@ public class IllgottengainsHeists : Script
 
                     Ped driver = World.CreatePed("s_m_y_xmech_01", driverendspwn);
 
-                    // Ends on arrival within 5 m, on the player's death, or when the car is
-                    // destroyed. Arrival counts only if the player is still in the car.
-                    while (player.Position.DistanceTo(missionsEndLocation) > 5f && player.IsDead == false && h1h1car.IsDead == false)
+                    // Ends on arrival within 5 m in the car, on the player's death, or when the car
+                    // is destroyed.
+                    while ((player.Position.DistanceTo(missionsEndLocation) > 5f || !player.IsInVehicle(h1h1car)) && player.IsDead == false && h1h1car.IsDead == false)
                     {
                         Script.Wait(0);
                     }
@@ -567,6 +565,11 @@ public class IllgottengainsHeists : Script
                         {
 
                             Script.Wait(1000);
+                            lester.Delete();
+                            driver.Delete();
+                            h1h1car.Delete();
+                            h1truck.Delete();
+                            Sklft1.Delete();
                             // Clearing only IsMissionStarted, with Heist1Completed still false,
                             // makes the next tick run StartMission again. The player is moved back
                             // to the start blip.
@@ -788,9 +791,9 @@ public class IllgottengainsHeists : Script
                         lester.Task.UseMobilePhone();
 
                         Ped driver = World.CreatePed("s_m_y_xmech_01", driverendspwn);
-                        // Arrival on the loud route needs 2 m, tighter than the 5 m on the smart
-                        // route.
-                        while (player.Position.DistanceTo(missionsEndLocation) > 2f && Osiris1.IsDead == false && player.IsDead == false)
+                        // Arrival in the car on the loud route needs 2 m, tighter than the 5 m on
+                        // the smart route.
+                        while ((player.Position.DistanceTo(missionsEndLocation) > 2f || !player.IsInVehicle(Osiris1)) && Osiris1.IsDead == false && player.IsDead == false)
                         {
                             Script.Wait(0);
 
@@ -837,6 +840,10 @@ public class IllgottengainsHeists : Script
 
 
                                 Script.Wait(1000);
+                                lester.Delete();
+                                driver.Delete();
+                                Osiris1.Delete();
+                                Flatbed1.Delete();
                                 IsMissionStarted = false;
 
                                 player.Position = bliploc;

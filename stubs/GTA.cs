@@ -129,7 +129,7 @@ namespace GTA
             CanControlCharacter = true;
         }
 
-        public Ped Character { get; private set; }
+        public Ped Character { get; internal set; }
 
         public bool CanControlCharacter { get; set; }
 

@@ -21,7 +21,7 @@ namespace StandIn
     {
         public const int FrameMs = 50;
         const int RespawnMs = 5000;
-        const string Commands = "commands: map, goto X Y Z, goto H, enter, key K, destroy H, die, wanted N, quit";
+        const string Commands = "commands: map, goto X Y Z, goto H, enter, leave, switch, key K, destroy H, die, wanted N, quit";
 
         public static readonly List<string> Output = new List<string>();
         static readonly Dictionary<Keys, int> heldUntil = new Dictionary<Keys, int>();
@@ -155,6 +155,13 @@ namespace StandIn
                         {
                             player.SitIn(nearest, VehicleSeat.Driver);
                         }
+                        return true;
+                    case "leave":
+                        player.Task.LeaveVehicle();
+                        return true;
+                    case "switch":
+                        Game.Player.Character = World.CreatePed("player_one", player.Position);
+                        Print("the player switches to " + Game.Player.Character);
                         return true;
                     case "key":
                         Keys key = (Keys)Enum.Parse(typeof(Keys), words[1], true);

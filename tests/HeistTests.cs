@@ -13,6 +13,7 @@ public class HeistTests
     const string StartBlip = "goto 1275.011 -1721.54 54.655";
     const string Door = "goto 1274.054 -1720.214 54.771";
     const string Factory = "goto 695.228 -1014.036 22.371";
+    const string SkyliftBack = "goto 1266.403 -1892.314 38.496";
     const string DriverDestination = "goto -459.700 5632.163 58.248";
 
     readonly GameHost game = new GameHost(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../game"));
@@ -94,7 +95,9 @@ public class HeistTests
         Until("Lose the cops");
         Type("wanted 0");
         Until("Well done! Drive");
-        Type(Factory);
+        Type("leave", Factory);
+        Play(1000);
+        Type("goto " + Handles("Osiris").Last(), "enter", Factory);
         Until("Mission Passed");
         Until("If yes press");
     }
@@ -104,6 +107,7 @@ public class HeistTests
     {
         Until("blip 2 created at (1275.01, -1721.54, 54.66)");
         Assert.Equal(BlipColor.Blue, World.Blips.Single().Color);
+        Type("switch");
         Briefing("K");
         Assert.Equal(1, Count("come in, good to see you"));
         Assert.Equal(1, Count("Run in through the front door"));
@@ -129,7 +133,9 @@ public class HeistTests
         SmartUntilTruckDrives();
         Type("goto " + Handles("Osiris").Last());
         Until("take the Skylift back");
-        Type("goto 1266.403 -1892.314 38.496");
+        Type("leave", SkyliftBack);
+        Play(1000);
+        Type("goto " + Handles("Skylift").Last(), "enter", SkyliftBack);
         Until("The Koreans are on your back");
         Assert.Equal(3, Handles("Mesa3").Length);
         Assert.Equal(12, Handles("g_m_y_korean_0.").Length);
@@ -140,7 +146,9 @@ public class HeistTests
         Assert.Equal(5, Game.Player.WantedLevel);
         Type("wanted 0");
         Until("Drive the car to Lester's factory");
-        Type("enter", Factory);
+        Type("enter", "leave", Factory);
+        Play(1000);
+        Type("goto " + Handles("Osiris").Last(), "enter", Factory);
         Until("Mission Passed");
         Until("money: $100000");
     }
