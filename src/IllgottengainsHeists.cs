@@ -16,7 +16,7 @@ public class IllgottengainsHeists : Script
     Model lestercrest = "ig_lestercrest";
     Model flat = "Flatbed";
     Model h1car = "Osiris";
-    Model Skylif = "Skylift";
+    Model skylift = "Skylift";
     Model korecrewJeep = "Mesa3";
     Model kore1 = "g_m_y_korean_01";
     Model kore2 = "g_m_y_korean_02";
@@ -29,7 +29,7 @@ public class IllgottengainsHeists : Script
     Vector3 tpLoc = new Vector3(1274.054f, -1720.214f, 54.771f);
     Vector3 walktoLoc = new Vector3(1275.948f, -1710.750f, 54.771f);
     Vector3 h1truckSpwn = new Vector3(835.082f, -3140.906f, 5.901f);
-    Vector3 Skyliftspawwn = new Vector3(1266.403f, -1892.314f, 38.496f);
+    Vector3 skyliftSpawn = new Vector3(1266.403f, -1892.314f, 38.496f);
     Vector3 truckDestination = new Vector3(1364.357f, -550.521f, 73.978f);
     Vector3 missionsEndLocation = new Vector3(695.228f, -1014.036f, 22.371f);
     Vector3 missionsEndLocationSkylift = new Vector3(1266.403f, -1892.314f, 38.496f);
@@ -296,7 +296,7 @@ public class IllgottengainsHeists : Script
 
             Script.Wait(8000);
 
-            Vehicle Sklft1 = World.CreateVehicle(Skylif, Skyliftspawwn);
+            Vehicle Sklft1 = World.CreateVehicle(skylift, skyliftSpawn);
             Blip sklftblip = Sklft1.AddBlip();
             sklftblip.Color = BlipColor.Blue;
             Sklft1.Repair();
@@ -931,7 +931,7 @@ public class IllgottengainsHeists : Script
     /// Shows a restart notice and calls StartMission directly. The mission flags are left as they
     /// are.
     /// </summary>
-    void Retryanotherapproch()
+    void RetryAnotherApproach()
     {
         UI.Notify("Mission restarted");
         StartMission();
