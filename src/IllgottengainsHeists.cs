@@ -12,7 +12,7 @@ public class IllgottengainsHeists : Script
     bool Heist1Completed = false;
     bool Heist2Completed = false;
     bool Heist3Completed = false;
-    GTA.Ped player { get { return Game.Player.Character; } }
+    Ped player { get { return Game.Player.Character; } }
     Model lestercrest = "ig_lestercrest";
     Model flat = "Flatbed";
     Model h1car = "Osiris";
@@ -107,7 +107,7 @@ public class IllgottengainsHeists : Script
 
             // The bonus ped is spawned at 10 m so it is in place before the player gets within 3 m
             // of drivetoloc.
-            GTA.Ped enemy = World.CreatePed("ig_Orleans", bigfspwn, 90f);
+            Ped enemy = World.CreatePed("ig_Orleans", bigfspwn, 90f);
 
             while (Game.Player.Character.Position.DistanceTo(drivetoloc) > 3f)
             {
@@ -168,7 +168,7 @@ public class IllgottengainsHeists : Script
     {
 
         //Set temporary blip
-        GTA.Blip bliptemp1 = World.CreateBlip(bliploc);
+        Blip bliptemp1 = World.CreateBlip(bliploc);
         Function.Call(Hash.SET_BLIP_SPRITE, bliptemp1.Handle, 77);
         bliptemp1.Color = BlipColor.Blue;
 
@@ -723,7 +723,7 @@ public class IllgottengainsHeists : Script
 
             Script.Wait(1000);
 
-            Flatbed1.CreatePedOnSeat(GTA.VehicleSeat.Driver, "s_m_y_xmech_01");
+            Flatbed1.CreatePedOnSeat(VehicleSeat.Driver, "s_m_y_xmech_01");
 
             Script.Wait(1000);
             // The loud route truck drives at speed 22.
